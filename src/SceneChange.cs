@@ -1,0 +1,20 @@
+using UnityEngine;
+
+
+[System.Serializable]
+public class SceneChange : MonoBehaviour {
+	
+	// 3: <name of scene to load upon click>
+	public  string levelName;
+	
+	// :1: When game loads:
+	public void  Start (){
+	}
+	
+	// 6: When you click on this thing
+	public void  OnClick () {
+		// levelName must match a scene that is included in the build.
+		Application.LoadLevel(levelName);
+	}
+	public void  Main (){}
+}
