@@ -34,12 +34,13 @@ public class AMImageCard : MonoBehaviour {
 		uvs[1] = new Vector2(1,0);
 		uvs[2] = new Vector2( 1,1);
 		uvs[3] = new Vector2(0,1);
-		// Six indices form two triangles over the four corners, each vertex used by both.
+		// Six indices form two triangles, 0-1-2 and 0-2-3, that share the diagonal 0-2 and cover
+		// the whole quad.
 		int count = 0;
 		tri[count++]=0;
 		tri[count++]=1;
 		tri[count++]=2;
-		tri[count++]=1;
+		tri[count++]=0;
 		tri[count++]=2;
 		tri[count++]=3;
 		

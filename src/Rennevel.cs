@@ -125,8 +125,8 @@ public class Rennevel : MonoBehaviour {
 		
 		
 		Dictionary<string,object> attrs = MiniJSON.Json.Deserialize(buildingWWW.text) as Dictionary<string,object>;
-		// Also shared; createImagePlane later reads its id, which may belong to another building
-		// if both requests overlap.
+		// Also shared; getDrawings sets it back to its own building before createImagePlane reads
+		// its id.
 		currentBuilding = new Building( attrs );
 		Debug.Log( currentBuilding.toString() );
 		
@@ -154,6 +154,7 @@ public class Rennevel : MonoBehaviour {
 			
 			Dictionary<string,object> dict = MiniJSON.Json.Deserialize(drawingsWWW.text) as Dictionary<string,object>;
 			List<object> items = dict["items"] as List<object>;
+			currentBuilding = building;
 			foreach( object item in items )
 			{
 				Dictionary<string,object> attrs = item as Dictionary<string, object>;
