@@ -19,10 +19,10 @@ public class ContentServer {
 		data = JsonNode.Parse(File.ReadAllText(dataPath)).AsObject();
 	}
 
-	// Usage: ContentServer [data.json] ; the prefix comes from CONTENT_SERVER, else http://127.0.0.1:5080/
+	// Usage: ContentServer [data.json] ; serves on http://127.0.0.1:5080/
 	public static void Main(string[] args) {
 		string path = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "data.json");
-		string prefix = Environment.GetEnvironmentVariable("CONTENT_SERVER") ?? "http://127.0.0.1:5080/";
+		string prefix = "http://127.0.0.1:5080/";
 		new ContentServer(path).Start(prefix);
 		Console.WriteLine("Serving " + path + " on " + prefix);
 		Thread.Sleep(Timeout.Infinite);
