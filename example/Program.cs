@@ -87,8 +87,8 @@ public static class Example {
 	}
 
 	// Main Camera with the given camera script, and the Camera Target it looks at.
-	static GameObject MainCamera(Type script, Vector3 position) {
-		GameObject camera = Make("Main Camera", position, null, typeof(Camera), script);
+	static GameObject MainCamera(Type script) {
+		GameObject camera = Make("Main Camera", Vector3.zero, null, typeof(Camera), script);
 		camera.tag = "MainCamera";
 		GameObject target = Make("Camera Target", Vector3.zero, null);
 		if (script == typeof(CameraOrbiter)) camera.GetComponent<CameraOrbiter>().target = target;
@@ -115,7 +115,7 @@ public static class Example {
 	}
 
 	static void RennevelScene() {
-		GameObject target = MainCamera(typeof(CameraOrbiter), new Vector3(0, 150, -260));
+		GameObject target = MainCamera(typeof(CameraOrbiter));
 		Rennevel manager = Make("Manager", Vector3.zero, null, typeof(Rennevel)).GetComponent<Rennevel>();
 		manager.cameraTarget = target;
 		manager.imageSprite = Make("ImageViewSprite", new Vector3(0, 0, 50), null, typeof(MeshRenderer));
@@ -124,7 +124,7 @@ public static class Example {
 	}
 
 	static void SiteScene() {
-		GameObject target = MainCamera(typeof(CameraOrbiter), new Vector3(0, 150, -260));
+		GameObject target = MainCamera(typeof(CameraOrbiter));
 		BasicManager manager = Manager(target);
 		manager.itemLabel = Make("Item Label", Vector3.zero, null, typeof(UILabel)).GetComponent<UILabel>();
 		manager.itemLabel.gameObject.SetActive(false);
@@ -146,7 +146,7 @@ public static class Example {
 	}
 
 	static void PanoScene() {
-		Manager(MainCamera(typeof(CameraPano), Vector3.zero));
+		Manager(MainCamera(typeof(CameraPano)));
 		PanoNode(Vector3.zero);
 		Button("rennevel");
 	}
