@@ -126,8 +126,8 @@ public class BasicManager : MonoBehaviour
 				dragX = 500.0f / Screen.width * tmpTouch.deltaPosition.x;
 				dragY = 500.0f / Screen.width * tmpTouch.deltaPosition.y;
 			} else {
-				dragX = 10000 / Screen.width * Input.GetAxis("Mouse X");
-				dragY = 10000 / Screen.width * Input.GetAxis("Mouse Y");
+				dragX = 10000.0f / Screen.width * Input.GetAxis("Mouse X");
+				dragY = 10000.0f / Screen.width * Input.GetAxis("Mouse Y");
 			}
 			
 			// Dragging moves the target along x only.

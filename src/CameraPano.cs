@@ -79,8 +79,8 @@ public class CameraPano : MonoBehaviour {
 				} else {
 					
 					if( Input.GetAxis("Mouse X") != 0 || Input.GetAxis("Mouse Y") != 0 ){
-						dragX = 10000 / Screen.width * Input.GetAxis("Mouse X");
-						dragY = 10000 / Screen.width * Input.GetAxis("Mouse Y");
+						dragX = 10000.0f / Screen.width * Input.GetAxis("Mouse X");
+						dragY = 10000.0f / Screen.width * Input.GetAxis("Mouse Y");
 					}
 				}
 				

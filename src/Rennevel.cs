@@ -96,10 +96,9 @@ public class Rennevel : MonoBehaviour {
 			}
 			else
 			{
-				// 10000/Screen.width is integer division, so the factor is truncated, e.g. 1024 px
-				// gives 9, not 9.77.
-				m = ((10000/Screen.width)*Input.GetAxis("Mouse X"));
-			    p = ((10000/Screen.width)*Input.GetAxis("Mouse Y"));
+				// Mouse deltas are scaled to screen width as well, e.g. 1024 px gives a factor of 9.77.
+				m = ((10000f/Screen.width)*Input.GetAxis("Mouse X"));
+			    p = ((10000f/Screen.width)*Input.GetAxis("Mouse Y"));
 			}
 			// Only horizontal drag moves the target; p is computed but never applied.
 			desiredCameraTargetPosition.x -= m;

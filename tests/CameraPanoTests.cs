@@ -16,10 +16,10 @@ public class CameraPanoTests {
 		Input.axes["Mouse X"] = 1;
 		Engine.Frames(1);
 		Assert.True(pano.isDraggingView);
-		Engine.Near(15 + 9, pano.desiredAlpha);
+		Engine.Near(15 + 10000 / 1024f, pano.desiredAlpha);
 		pano.camera.fieldOfView = 20;
 		Engine.Frames(1);
-		Engine.Near(15 + 9 + 3, pano.desiredAlpha);
+		Engine.Near(15 + 10000 / 1024f * 4 / 3, pano.desiredAlpha);
 		Input.axes["Mouse X"] = 0;
 		Input.axes["Mouse Y"] = 100;
 		Engine.Frames(1);
@@ -28,7 +28,7 @@ public class CameraPanoTests {
 		Input.axes.Clear();
 		Engine.Frames(300);
 		Assert.False(pano.isDraggingView);
-		Engine.Near(new Vector3(271, 27, 0), pano.transform.eulerAngles, 0.1f);
+		Engine.Near(new Vector3(271, 15 + 10000 / 1024f * 4 / 3, 0), pano.transform.eulerAngles, 0.1f);
 	}
 
 	[Fact]
