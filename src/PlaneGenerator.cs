@@ -50,8 +50,8 @@ public class PlaneGenerator {
 		float u_0;
 		float v_0;
 		// Both halves are used as offsets that centre the plane on the origin along each axis.
-		float height_2 = _width / 2f;
-		float width_2 = _height / 2f;
+		float width_2 = _width / 2f;
+		float height_2 = _height / 2f;
 		
 		
 		for (v = 0; v <= _bay_v; v++) {
@@ -63,15 +63,15 @@ public class PlaneGenerator {
 				if (axis == "X"){
 					verts[v_c] = new Vector3(0,			//x fixed
 											v * v_step , 	//which row?
-											u * u_step - height_2);
+											u * u_step - width_2);
 				}else if (axis == "Z"){
-					verts[v_c] = new Vector3(u * u_step - height_2,
+					verts[v_c] = new Vector3(u * u_step - width_2,
 											v * v_step , 	//which row?
 											0);			//z fixed
 				}else{  // Y axis is Default
-					verts[v_c] = new Vector3(u * u_step - height_2,
+					verts[v_c] = new Vector3(u * u_step - width_2,
 											0,
-											v * v_step - width_2);		//y fixed
+											v * v_step - height_2);		//y fixed
 				}
 				uvs[v_c] = new Vector2(u_0,v_0);
 				v_c += 1;				
@@ -87,15 +87,15 @@ public class PlaneGenerator {
 				if (axis == "X"){
 					verts[v_c] = new Vector3(0,			//x fixed
 											v * v_step , 	//which row?
-											u * u_step - height_2);
+											u * u_step - width_2);
 				}else if (axis == "Z"){
-					verts[v_c] = new Vector3(u * u_step - height_2,
+					verts[v_c] = new Vector3(u * u_step - width_2,
 											v * v_step , 	//which row?
 											0);			//z fixed
 				}else{ // Y is the default
-					verts[v_c] = new Vector3(u * u_step - height_2,
+					verts[v_c] = new Vector3(u * u_step - width_2,
 										0,
-										 v * v_step - width_2);		//y fixed
+										 v * v_step - height_2);		//y fixed
 				}
 				uvs[v_c] = new Vector2(u_0,v_0);
 				v_c += 1;				
