@@ -14,7 +14,7 @@ public class BasicManager : MonoBehaviour
 
 	public UILabel itemLabel;
 
-	private int draggingMode = 0;
+	private Dragging draggingMode = Dragging.None;
 
 	
 	public float fwdSpeed = 2.0f;
@@ -97,9 +97,9 @@ public class BasicManager : MonoBehaviour
 		// A release is handled before a press, so the old drag mode ends before a new one starts
 		// in the same frame.
 		if( Input.GetMouseButtonUp(0) ){
-			if( draggingMode == 1){
+			if( draggingMode == Dragging.View){
 				stopDraggingView();
-			} else if(draggingMode == 2){
+			} else if(draggingMode == Dragging.CameraTarget){
 				stopDraggingCameraTarget();
 			}
 		}
@@ -115,7 +115,7 @@ public class BasicManager : MonoBehaviour
 		}
 		
 		
-		if( draggingMode == 2){
+		if( draggingMode == Dragging.CameraTarget){
 			Touch tmpTouch;
 			float dragX;
 			float dragY;
@@ -141,12 +141,12 @@ public class BasicManager : MonoBehaviour
 	}
 	
 	public virtual void startDraggingCameraTarget(){	
-		draggingMode = 2;
+		draggingMode = Dragging.CameraTarget;
 		currentCamera.SendMessage("startDraggingView");
 	}
 	
 	public virtual void stopDraggingCameraTarget(){
-		draggingMode = 0;
+		draggingMode = Dragging.None;
 		
 		// On release the target settles at x = 0 or x = 150, whichever side of the midpoint 75 it
 		// is on. y and z go back to 0.
@@ -177,12 +177,12 @@ public class BasicManager : MonoBehaviour
 	}
 	
 	public virtual void startDraggingView(){
-		draggingMode = 1;
+		draggingMode = Dragging.View;
 		currentCamera.SendMessage("startDraggingView");
 	}
 	
 	public virtual void stopDraggingView(){
-		draggingMode = 0;
+		draggingMode = Dragging.None;
 		currentCamera.SendMessage("stopDraggingView");
 	}
 

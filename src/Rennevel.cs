@@ -17,7 +17,7 @@ public class Rennevel : MonoBehaviour {
 	int building_id;
 	
 	public int[] ids;
-	private int draggingMode;
+	private Dragging draggingMode;
 	public GameObject imageSprite;
 	public UIMode currentUIMode;
 	
@@ -62,9 +62,9 @@ public class Rennevel : MonoBehaviour {
 	{
 		if( Input.GetMouseButtonUp(0) )
 		{
-			if( draggingMode==1 )
+			if( draggingMode==Dragging.View )
 				stopDraggingView();
-			else if( draggingMode==2 )
+			else if( draggingMode==Dragging.CameraTarget )
 				stopDraggingCameraTarget();
 			
 		}
@@ -81,7 +81,7 @@ public class Rennevel : MonoBehaviour {
 				startDraggingView();
 		}
 		
-		if( draggingMode==2 )
+		if( draggingMode==Dragging.CameraTarget )
 		{
 			float m = 0;
 			float p = 0;
@@ -295,13 +295,13 @@ public class Rennevel : MonoBehaviour {
 	
 	public void startDraggingCameraTarget()
 	{
-		draggingMode = 2;
+		draggingMode = Dragging.CameraTarget;
 	}
 	
 	
 	public void stopDraggingCameraTarget()
 	{
-		draggingMode = 0;
+		draggingMode = Dragging.None;
 		// Release past x=75, halfway between the buildings at 0 and 150, snaps to the nearer one.
 		if( cameraTarget.transform.position.x>75 )
 			desiredCameraTargetPosition = new Vector3( 150, 0, 0 );
@@ -312,14 +312,14 @@ public class Rennevel : MonoBehaviour {
 	
 	public void startDraggingView()
 	{
-		draggingMode = 1;
+		draggingMode = Dragging.View;
 		currentCamera.SendMessage( "startDraggingView" );
 	}
 	
 	
 	public void stopDraggingView()
 	{
-		draggingMode = 0;
+		draggingMode = Dragging.None;
 		currentCamera.SendMessage( "stopDraggingView" );
 	}
 }
