@@ -30,12 +30,12 @@ public class Rennevel : MonoBehaviour {
 		
 		GameObject m = null;
 		int bid;
-		bid = 1063;
+		bid = ids[0];
 		{
 			m = new GameObject( "Rennevel Model "  +  bid );
 			StartCoroutine(createBuilding( m, bid ));
 		}
-		bid = 1037;
+		bid = ids[1];
 		{
 			m = new GameObject( "Rennevel Model "  +  bid );
 			StartCoroutine(createBuilding( m, bid ));
@@ -209,7 +209,7 @@ public class Rennevel : MonoBehaviour {
 		float ih = UnityBuiltins.parseFloat(i_o.attrs["height"].ToString());
 		float w = 700;
 		// Drawing width fixed at 700; height keeps the aspect ratio, e.g. 1400x1000 gives 500.
-		float h = 700 * (ih/iw);
+		float h = w * (ih/iw);
 		
 		float pos_x = UnityBuiltins.parseFloat(i_o.attrs["pos_x"].ToString());
 		float pos_z = UnityBuiltins.parseFloat(i_o.attrs["pos_x"].ToString());
