@@ -22,7 +22,7 @@ public class PanoNode : MonoBehaviour {
 	//  MonBehavior functions:
 	//++++++++++++++++++++++++++++++
 	public  void  Start (){
-		GameObject doc = GameObject.Find("Manager") as GameObject;
+		GameObject doc = GameObject.Find("Manager");
 		manager = doc.GetComponent<BasicManager>();
 		
 		// An imageid of zero skips the fetch, leaving panels untextured unless imageObject was set
@@ -38,8 +38,7 @@ public class PanoNode : MonoBehaviour {
 		var modelWWW = new WWW(url);
 		yield return modelWWW;
 		
-		object test = MiniJSON.Json.Deserialize(modelWWW.text);
-		var attrs = test as Dictionary<string, System.Object >;
+		var attrs = MiniJSON.Json.Deserialize(modelWWW.text) as Dictionary<string, System.Object >;
 		Debug.Log(modelWWW.text);
 		imageObject = new ImageObject(attrs);
 		
@@ -54,8 +53,7 @@ public class PanoNode : MonoBehaviour {
 	}
 	
 	public  IEnumerator loadImage ( int size  , int sideNum  ){
-		string debugText = "Loading side: " + sideNum +" at "+ size;
-		Debug.Log( debugText );
+		Debug.Log( "Loading side: " + sideNum +" at "+ size );
 		// Every requested size is overridden to 512, so the size argument only affects the debug
 		// text.
 		size = 512;
