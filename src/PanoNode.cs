@@ -43,7 +43,7 @@ public class PanoNode : MonoBehaviour {
 		imageObject = new ImageObject(attrs);
 		
 		// Only the first size is requested here; the larger size waits until activated is called.
-		if (imageObject != null ) loadImages(sizes[0]);
+		if (imageObject != null ) loadImages(sizes[(int)PanoSize.Icon]);
 	}
 	
 	public  void  loadImages ( int size  ){
@@ -74,7 +74,7 @@ public class PanoNode : MonoBehaviour {
 	
 	public void activated(){
 		// Each activation starts six new downloads, even if the faces are already loaded.
-		loadImages(sizes[1]);
+		loadImages(sizes[(int)PanoSize.Normal]);
 		manager.goToPano(this);
 	}
 	
