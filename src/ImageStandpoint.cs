@@ -3,11 +3,11 @@ using UnityEngine;
 [System.Serializable]
 public class ImageStandpoint : MonoBehaviour {
 	
-	// 2: <manager to manage this>
+	// manager to manage this
 	public Rennevel manager;
-	// 3. Filename of image
+	// Filename of image
 	public  string filename;
-	// 4. width & height of image;
+	// width & height of image
 	public float width;
 	public  float height ;
 	

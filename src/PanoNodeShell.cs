@@ -11,8 +11,6 @@ public class PanoNodeShell : MonoBehaviour {
 	//++++++++++++++++++++++++++++++
 	//  MonBehavior functions:
 	//++++++++++++++++++++++++++++++
-	//  MonBehavior functions:
-	//++++++++++++++++++++++++++++++
 	public void  OnClick (){
 		// Requires pano to be assigned in the inspector; a click forwards straight to that node.
 		pano.activated();

@@ -4,14 +4,14 @@ using UnityEngine;
 [System.Serializable]
 public class SceneChange : MonoBehaviour {
 	
-	// 3: <name of scene to load upon click>
+	// name of scene to load upon click
 	public  string levelName;
 	
-	// :1: When game loads:
+	// When game loads:
 	public void  Start (){
 	}
 	
-	// 6: When you click on this thing
+	// When you click on this thing
 	public void  OnClick () {
 		// levelName must match a scene that is included in the build.
 		Application.LoadLevel(levelName);
