@@ -31,7 +31,7 @@ public class ImagePlane : MonoBehaviour {
 	public virtual void updateRelation(){
 		string url = "http://imagemap.example/api?request=updateRelatedItemFields&testuser_id=YOUR_TEST_USER_ID&from_entity=" + from_entity +"&from_id=" + from_id  +"&to_entity=Image&to_id=" + imageObject.attrs["id"]+"&relationship=drawing&pos_x=" + imageObject.attrs["pos_x"] +"&pos_y=" + imageObject.attrs["pos_y"]+"&pos_z=" + imageObject.attrs["pos_z"];
 		
-		WWW tmpURL = new WWW(url);
+		new WWW(url);
 		
 
 	}

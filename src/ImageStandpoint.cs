@@ -23,7 +23,6 @@ public class ImageStandpoint : MonoBehaviour {
 	/// stops the image load partway.
 	/// </summary>
 	public void  OnClick (){
-		GameObject go = GameObject.Find("ImageViewSprite");
 		Debug.Log( filename+", "+width+", "+height);
 		StartCoroutine(manager.showImage(filename,width,height));
 	}
